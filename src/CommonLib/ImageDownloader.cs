@@ -1,0 +1,9 @@
+namespace CommonLib
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class ImageDownloader
+	{
+	}
+}

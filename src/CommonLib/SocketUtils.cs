@@ -1,0 +1,33 @@
+namespace CommonLib
+{
+	/// <summary>
+	/// Connection settings that must be set before ConnectSocket.
+	/// </summary>
+	public class SocketUtils
+	{
+		private static int port;
+		private static string host;
+		/// <summary>
+		/// Stored here only; SocketConnection does not read it.
+		/// </summary>
+		private static bool autoReconnect = true;
+
+		public static int Port
+		{
+			get { return port; }
+			set { port = value; }
+		}
+
+		public static string Host
+		{
+			get { return host; }
+			set { host = value; }
+		}
+
+		public static bool AutoReconnect
+		{
+			get { return autoReconnect; }
+			set { autoReconnect = value; }
+		}
+	}
+}
