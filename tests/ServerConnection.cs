@@ -1,0 +1,62 @@
+namespace CommonLib.Tests
+{
+	using System;
+	using System.Collections.Concurrent;
+	using System.Net;
+	using System.Net.Sockets;
+	using System.Text;
+	using Xunit;
+
+	/// <summary>
+	/// Connects SocketConnection to a listener of the test's own on 127.0.0.1 and records what it
+	/// reports.
+	/// </summary>
+	public sealed class ServerConnection : IDisposable
+	{
+		public readonly BlockingCollection<MessageUtils.ConnectionStatus> Statuses = new BlockingCollection<MessageUtils.ConnectionStatus>();
+		public readonly BlockingCollection<MessageUtils.SignalStrength> Signals = new BlockingCollection<MessageUtils.SignalStrength>();
+		public readonly BlockingCollection<string> Messages = new BlockingCollection<string>();
+		public readonly Socket Server;
+		private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+		public ServerConnection()
+		{
+			listener.Start();
+			SocketUtils.Host = "127.0.0.1";
+			SocketUtils.Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			SocketConnection.Instance.setMessageReceiver(Messages.Add);
+			SocketConnection.Instance.ConnectSocket(Statuses.Add, Signals.Add);
+			Server = listener.AcceptSocket();
+			Assert.Equal(MessageUtils.ConnectionStatus.CONNECTED, Next(Statuses));
+		}
+
+		public static T Next<T>(BlockingCollection<T> reports)
+		{
+			T report;
+			Assert.True(reports.TryTake(out report, 5000), "nothing was reported");
+			return report;
+		}
+
+		/// <summary>
+		/// Reads the given number of bytes that the client sent, as UTF-8 text.
+		/// </summary>
+		public string Read(int byteCount)
+		{
+			byte[] data = new byte[byteCount];
+			int read = 0;
+			Server.ReceiveTimeout = 5000;
+			while (read < byteCount)
+			{
+				read += Server.Receive(data, read, byteCount - read, SocketFlags.None);
+			}
+			return Encoding.UTF8.GetString(data);
+		}
+
+		public void Dispose()
+		{
+			SocketConnection.Instance.closeSocket();
+			Server.Close();
+			listener.Stop();
+		}
+	}
+}

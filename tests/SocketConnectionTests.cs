@@ -1,0 +1,62 @@
+namespace CommonLib.Tests
+{
+	using System.Collections.Concurrent;
+	using System.Text;
+	using UnityEngine;
+	using Xunit;
+	using Status = MessageUtils.ConnectionStatus;
+
+	public class SocketConnectionTests
+	{
+		[Fact]
+		public void SendsFramedMessagesInOrderAndReportsForceCloseOnClose()
+		{
+			ServerConnection connection = new ServerConnection();
+			SocketConnection.Instance.sendMessage("a");
+			SocketConnection.Instance.sendMessage("b");
+			Assert.Equal("a&&&&b&&&&", connection.Read(10));
+			connection.Dispose();
+			Assert.Equal(Status.FORCE_CLOSE, ServerConnection.Next(connection.Statuses));
+		}
+
+		[Fact]
+		public void SplitsRepliesOnTheDelimiterAndKeepsAPartialMessage()
+		{
+			using (ServerConnection connection = new ServerConnection())
+			{
+				connection.Server.Send(Encoding.UTF8.GetBytes("one&&&&two&&&&thr"));
+				Assert.Equal("one", ServerConnection.Next(connection.Messages));
+				Assert.Equal("two", ServerConnection.Next(connection.Messages));
+				string third;
+				Assert.False(connection.Messages.TryTake(out third, 300));
+				connection.Server.Send(Encoding.UTF8.GetBytes("ee&&&&"));
+				Assert.Equal("three", ServerConnection.Next(connection.Messages));
+			}
+		}
+
+		[Fact]
+		public void AnOfflineDeviceOrAnUnknownHostReportsDisconnected()
+		{
+			BlockingCollection<Status> statuses = new BlockingCollection<Status>();
+			BlockingCollection<MessageUtils.SignalStrength> signals = new BlockingCollection<MessageUtils.SignalStrength>();
+			SocketUtils.Host = "127.0.0.1";
+			SocketUtils.Port = 9;
+			Application.internetReachability = NetworkReachability.NotReachable;
+			try
+			{
+				SocketConnection.Instance.ConnectSocket(statuses.Add, signals.Add);
+			}
+			finally
+			{
+				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+			Assert.Equal(Status.DISCONNECTED, ServerConnection.Next(statuses));
+			Assert.Equal(MessageUtils.SignalStrength.DISCONNECTED, ServerConnection.Next(signals));
+
+			SocketUtils.Host = "no-such-host.invalid";
+			SocketConnection.Instance.ConnectSocket(statuses.Add, signals.Add);
+			Assert.Equal(Status.DISCONNECTED, ServerConnection.Next(statuses));
+			Assert.Equal(MessageUtils.SignalStrength.DISCONNECTED, ServerConnection.Next(signals));
+		}
+	}
+}
