@@ -40,9 +40,8 @@ namespace CommonLib
 				string requestJson = JsonConvert.SerializeObject(data);
 				WebClient client = new WebClient();
 				client.Headers.Add("content-type", "application/json");
-				// The body uses the platform default encoding and the reply is read as ASCII, so
-				// non-ASCII characters may not survive.
-				string response = Encoding.ASCII.GetString(client.UploadData(urlPath, "POST", Encoding.Default.GetBytes(requestJson)));
+				// The body is written and the reply read as UTF-8, as CommonUtils does.
+				string response = Encoding.UTF8.GetString(client.UploadData(urlPath, "POST", Encoding.UTF8.GetBytes(requestJson)));
 				if (httpCallback != null)
 				{
 					httpCallback(response);
