@@ -1,7 +1,9 @@
 namespace CommonLib.Tests
 {
 	using System.Collections.Concurrent;
+	using System.Linq;
 	using System.Text;
+	using System.Threading;
 	using UnityEngine;
 	using Xunit;
 	using Status = MessageUtils.ConnectionStatus;
@@ -31,6 +33,31 @@ namespace CommonLib.Tests
 				Assert.False(connection.Messages.TryTake(out third, 300));
 				connection.Server.Send(Encoding.UTF8.GetBytes("ee&&&&"));
 				Assert.Equal("three", ServerConnection.Next(connection.Messages));
+			}
+		}
+
+		[Fact]
+		public void JoinsMessagesWhoseBytesArriveInPieces()
+		{
+			byte[] e = Encoding.UTF8.GetBytes("é");
+			byte[][] pieces =
+			{
+				Encoding.UTF8.GetBytes("hi"),
+				Encoding.UTF8.GetBytes("&&&&"),
+				new byte[] { (byte)'c', (byte)'a', (byte)'f', e[0] },
+				new byte[] { e[1] }.Concat(Encoding.UTF8.GetBytes(" ok&&&&")).ToArray()
+			};
+			using (ServerConnection connection = new ServerConnection())
+			{
+				foreach (byte[] piece in pieces)
+				{
+					connection.Server.Send(piece);
+					Thread.Sleep(100);
+				}
+				Assert.Equal("hi", ServerConnection.Next(connection.Messages));
+				Assert.Equal("café ok", ServerConnection.Next(connection.Messages));
+				string extra;
+				Assert.False(connection.Messages.TryTake(out extra, 100));
 			}
 		}
 

@@ -4,6 +4,7 @@ namespace CommonLib
 	using System.Collections.Generic;
 	using System.Net;
 	using System.Net.Sockets;
+	using System.Text;
 	using System.Threading;
 	using UnityEngine;
 
@@ -255,29 +256,26 @@ namespace CommonLib
 		private void StartMessageReceiverThread()
 		{
 			messageData = "";
+			// Keeps the bytes of a UTF-8 character split between two reads until its rest arrives.
+			Decoder decoder = Encoding.UTF8.GetDecoder();
 			while (connectionStatus == MessageUtils.ConnectionStatus.CONNECTED)
 			{
 				try
 				{
-					// Receive may return fewer bytes than the buffer holds; the unused tail stays
-					// as zero bytes in the decoded text.
+					// Receive may return fewer bytes than the buffer holds, so only its count is
+					// used.
 					byte[] header = new byte[minFrames];
-					socket.Receive(header);
+					int received = socket.Receive(header);
 					int available = socket.Available;
-					byte[] data = new byte[minFrames + available];
+					byte[] data = new byte[received + available];
+					Buffer.BlockCopy(header, 0, data, 0, received);
 					if (available > 0)
 					{
-						byte[] rest = new byte[available];
-						socket.Receive(rest);
-						Buffer.BlockCopy(header, 0, data, 0, minFrames);
-						Buffer.BlockCopy(rest, 0, data, minFrames, available);
+						received += socket.Receive(data, received, available, SocketFlags.None);
 					}
-					else
-					{
-						data = header;
-					}
-					// A multi-byte UTF-8 character split across two reads decodes wrongly.
-					receivedDataChunk(CommonUtils.byteArrayToString(data));
+					char[] text = new char[decoder.GetCharCount(data, 0, received)];
+					decoder.GetChars(data, 0, received, text, 0);
+					receivedDataChunk(new string(text));
 				}
 				catch (SocketException e)
 				{
