@@ -33,6 +33,7 @@ namespace CommonLib.Tests
 
 		[Theory]
 		[InlineData(5)]
+		[InlineData(3)]
 		public void SilentTicksValidateThenLoseTheConnection(short responseCount)
 		{
 			using (ServerConnection connection = new ServerConnection())

@@ -50,14 +50,14 @@ namespace CommonLib
 		}
 
 		/// <summary>
-		/// Ignored while running. The ping list keeps its old length, so a responseCount above it
-		/// overflows the array and a smaller one only grades a prefix.
+		/// Ignored while running. The ping list gets responseCount slots.
 		/// </summary>
 		public void initialize(short intervalInMiliSeconds, short responseCount, string heartBeatMessage)
 		{
 			if (!runningHearbeat)
 			{
 				this.responseCount = responseCount;
+				pingList = new bool[responseCount];
 				resetPingList();
 				heartbeatTimer.Interval = intervalInMiliSeconds;
 				heartbeatRequest = heartBeatMessage;
@@ -129,7 +129,7 @@ namespace CommonLib
 		}
 
 		/// <summary>
-		/// Leaves the array length unchanged even if responseCount has changed.
+		/// Marks every slot as answered.
 		/// </summary>
 		private void resetPingList()
 		{
