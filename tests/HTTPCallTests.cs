@@ -21,7 +21,7 @@ namespace CommonLib.Tests
 		}
 
 		[Fact]
-		public void PostsTheDataAsJsonAndPassesTheUtf8ReplyOn()
+		public async Task PostsTheDataAsJsonAndPassesTheUtf8ReplyOn()
 		{
 			string url = FreeUrl();
 			HttpListener server = new HttpListener();
@@ -42,7 +42,7 @@ namespace CommonLib.Tests
 				object response = null;
 				new HTTPCall();
 				HTTPCall.Instance.MakeHTTPCall(new Dictionary<string, object> { { "name", "José" }, { "score", 12 } }, url, data => response = data);
-				Assert.Equal("POST application/json {\"name\":\"José\",\"score\":12}", request.Result);
+				Assert.Equal("POST application/json {\"name\":\"José\",\"score\":12}", await request);
 				Assert.Equal("{\"got\": {\"name\":\"José\",\"score\":12}}", response);
 			}
 			finally
