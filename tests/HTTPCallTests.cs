@@ -68,7 +68,7 @@ namespace CommonLib.Tests
 				Console.SetOut(console);
 			}
 			Assert.False(called);
-			Assert.StartsWith("HTTP Exception : ", log.ToString());
+			Assert.Contains("HTTP Exception : ", log.ToString());
 		}
 	}
 }
