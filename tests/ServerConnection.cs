@@ -4,7 +4,9 @@ namespace CommonLib.Tests
 	using System.Collections.Concurrent;
 	using System.Net;
 	using System.Net.Sockets;
+	using System.Reflection;
 	using System.Text;
+	using System.Threading;
 	using Xunit;
 
 	/// <summary>
@@ -55,6 +57,10 @@ namespace CommonLib.Tests
 		public void Dispose()
 		{
 			SocketConnection.Instance.closeSocket();
+			// closeSocket aborts the receiver thread without waiting for it; one still dying when
+			// the next test connects would report that new connection lost.
+			Thread receiver = (Thread)typeof(SocketConnection).GetField("receiverThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SocketConnection.Instance);
+			receiver?.Join(5000);
 			Server.Close();
 			listener.Stop();
 		}
