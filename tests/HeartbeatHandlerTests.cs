@@ -1,6 +1,5 @@
 namespace CommonLib.Tests
 {
-	using System.Linq;
 	using System.Net.Sockets;
 	using System.Threading.Tasks;
 	using Xunit;
@@ -27,7 +26,14 @@ namespace CommonLib.Tests
 				HeartbeatHandler.Instance.initialize(100, 5, Heartbeat);
 				HeartbeatHandler.Instance.startHeartbeat();
 				Assert.Equal(Heartbeat, ServerConnection.Next(connection.Messages));
-				Assert.Contains(MessageUtils.SignalStrength.EXCELLENT, connection.Signals.GetConsumingEnumerable().Take(10));
+				MessageUtils.SignalStrength signal;
+				int ticks = 0;
+				do
+				{
+					signal = ServerConnection.Next(connection.Signals);
+				}
+				while (signal != MessageUtils.SignalStrength.EXCELLENT && ++ticks < 10);
+				Assert.Equal(MessageUtils.SignalStrength.EXCELLENT, signal);
 			}
 		}
 
