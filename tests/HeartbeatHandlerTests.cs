@@ -51,6 +51,8 @@ namespace CommonLib.Tests
 					Assert.Equal(Status.VALIDATE_CONNECTION, ServerConnection.Next(connection.Statuses));
 				}
 				Assert.Equal(Status.DISCONNECTED, ServerConnection.Next(connection.Statuses));
+				Status again;
+				Assert.False(connection.Statuses.TryTake(out again, 300));
 			}
 		}
 	}

@@ -2,8 +2,10 @@ namespace CommonLib.Tests
 {
 	using System.Collections.Concurrent;
 	using System.Linq;
+	using System.Net.Sockets;
 	using System.Text;
 	using System.Threading;
+	using System.Threading.Tasks;
 	using UnityEngine;
 	using Xunit;
 	using Status = MessageUtils.ConnectionStatus;
@@ -58,6 +60,47 @@ namespace CommonLib.Tests
 				Assert.Equal("café ok", ServerConnection.Next(connection.Messages));
 				string extra;
 				Assert.False(connection.Messages.TryTake(out extra, 100));
+			}
+		}
+
+		[Fact]
+		public void SendsEveryMessageFromManyThreads()
+		{
+			using (ServerConnection connection = new ServerConnection())
+			{
+				Parallel.For(0, 1000, i => SocketConnection.Instance.sendMessage("m", true));
+				Assert.Equal(string.Concat(Enumerable.Repeat("m&&&&", 1000)), connection.Read(5000));
+			}
+		}
+
+		[Fact]
+		public void AFailedSendDoesNotStopTheSendsAfterAReconnect()
+		{
+			Application.internetReachability = NetworkReachability.NotReachable;
+			try
+			{
+				SocketConnection.Instance.ConnectSocket(null, null);
+				SocketConnection.Instance.sendMessage("lost");
+			}
+			finally
+			{
+				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+			using (ServerConnection connection = new ServerConnection())
+			{
+				SocketConnection.Instance.sendMessage("b");
+				Assert.Equal("b&&&&", connection.Read(5));
+			}
+		}
+
+		[Fact]
+		public void AServerThatClosesTheConnectionReportsItLost()
+		{
+			using (ServerConnection connection = new ServerConnection())
+			{
+				connection.Server.Shutdown(SocketShutdown.Both);
+				Assert.Equal(Status.DISCONNECTED, ServerConnection.Next(connection.Statuses));
+				Assert.Equal(MessageUtils.SignalStrength.DISCONNECTED, ServerConnection.Next(connection.Signals));
 			}
 		}
 

@@ -161,7 +161,8 @@ namespace CommonLib
 		public void ConnectionLost()
 		{
 			connectionStatus = MessageUtils.ConnectionStatus.DISCONNECTED;
-			if (receiverThread != null)
+			// The receiver thread calls this itself on a socket error, and then returns on its own.
+			if (receiverThread != null && receiverThread != Thread.CurrentThread)
 			{
 				receiverThread.Abort();
 			}
@@ -183,21 +184,28 @@ namespace CommonLib
 			}
 			// Each message is framed by appending the delimiter.
 			byte[] data = CommonUtils.stringToByteArray(message + MessageUtils.Delimiter);
-			sendingMessageList.Add(data);
+			lock (sendingMessageList)
+			{
+				sendingMessageList.Add(data);
+			}
 			sendNextMessage();
 		}
 
 		/// <summary>
-		/// Only one send is in flight at a time; the rest wait in FIFO order.
+		/// Only one send is in flight at a time; the rest wait in FIFO order. The caller, the
+		/// heartbeat timer and the send completions all come here, so the list is locked.
 		/// </summary>
 		private void sendNextMessage()
 		{
-			if (!processingSendMessage && sendingMessageList.Count > 0)
+			lock (sendingMessageList)
 			{
-				processingSendMessage = true;
-				byte[] data = sendingMessageList[0];
-				sendingMessageList.RemoveAt(0);
-				pushMessage(data);
+				if (!processingSendMessage && sendingMessageList.Count > 0)
+				{
+					processingSendMessage = true;
+					byte[] data = sendingMessageList[0];
+					sendingMessageList.RemoveAt(0);
+					pushMessage(data);
+				}
 			}
 		}
 
@@ -211,9 +219,11 @@ namespace CommonLib
 			{
 				sendPending = socket.SendAsync(sendArgs);
 			}
-			catch (SocketException e)
+			catch (Exception e)
 			{
 				Debug.LogError(GetType().Name + " : sendMessage() : " + e.Message);
+				// The message is dropped; the next one is sent by the next sendMessage.
+				processingSendMessage = false;
 				ConnectionLost();
 			}
 			// SendAsync returns false when it finished at once and raises no Completed event, so
@@ -266,6 +276,11 @@ namespace CommonLib
 					// used.
 					byte[] header = new byte[minFrames];
 					int received = socket.Receive(header);
+					// Receive returns no bytes once the server has closed the connection.
+					if (received == 0)
+					{
+						throw new SocketException((int)SocketError.Disconnecting);
+					}
 					int available = socket.Available;
 					byte[] data = new byte[received + available];
 					Buffer.BlockCopy(header, 0, data, 0, received);
@@ -289,7 +304,9 @@ namespace CommonLib
 				catch (Exception e)
 				{
 					Debug.LogWarning(GetType().Name + " : startReceiver() : " + e.Message + " : " + e.StackTrace);
-					if (connectionStatus != MessageUtils.ConnectionStatus.FORCE_CLOSE)
+					// An abort comes from ConnectionLost, closeSocket or a new connection, which report
+					// for themselves.
+					if (connectionStatus != MessageUtils.ConnectionStatus.FORCE_CLOSE && !(e is ThreadAbortException))
 					{
 						ConnectionLost();
 					}
