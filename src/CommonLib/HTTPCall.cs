@@ -38,13 +38,15 @@ namespace CommonLib
 			try
 			{
 				string requestJson = JsonConvert.SerializeObject(data);
-				WebClient client = new WebClient();
-				client.Headers.Add("content-type", "application/json");
-				// The body is written and the reply read as UTF-8, as CommonUtils does.
-				string response = Encoding.UTF8.GetString(client.UploadData(urlPath, "POST", Encoding.UTF8.GetBytes(requestJson)));
-				if (httpCallback != null)
+				using (WebClient client = new WebClient())
 				{
-					httpCallback(response);
+					client.Headers.Add("content-type", "application/json");
+					// The body is written and the reply read as UTF-8, as CommonUtils does.
+					string response = Encoding.UTF8.GetString(client.UploadData(urlPath, "POST", Encoding.UTF8.GetBytes(requestJson)));
+					if (httpCallback != null)
+					{
+						httpCallback(response);
+					}
 				}
 			}
 			catch (Exception e)
