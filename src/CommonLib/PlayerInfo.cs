@@ -79,8 +79,7 @@ namespace CommonLib
 			firstName = "";
 			lastName = "";
 			gender = "";
-			// Resets to -1, which is the value of ProfilePicType.UPLOADED_PIC.
-			profileImageType = -1;
+			profileImageType = (int)ProfilePicType.UPLOADED_PIC;
 			fbID = 0L;
 			fbBusinessToken = "";
 			// loginChannel is not reset here.
