@@ -25,7 +25,7 @@ namespace CommonLib
 		private bool processingSendMessage = false;
 		private string messageData = "";
 		private Thread receiverThread = null;
-		private int minFrames = 5;
+		private int headerSize = 5;
 
 		private SocketConnection()
 		{
@@ -260,8 +260,8 @@ namespace CommonLib
 		}
 
 		/// <summary>
-		/// Reads at least minFrames bytes, then whatever is already buffered, and passes the text
-		/// on.
+		/// Waits for up to headerSize bytes, then reads whatever else is already buffered, and
+		/// passes the text on.
 		/// </summary>
 		private void StartMessageReceiverThread()
 		{
@@ -274,7 +274,7 @@ namespace CommonLib
 				{
 					// Receive may return fewer bytes than the buffer holds, so only its count is
 					// used.
-					byte[] header = new byte[minFrames];
+					byte[] header = new byte[headerSize];
 					int received = socket.Receive(header);
 					// Receive returns no bytes once the server has closed the connection.
 					if (received == 0)
